@@ -319,4 +319,7 @@ public enum WorkingPlatform
 	PS3,
 	PS4,
     FIRETV,
+    Steam,
+    platWin,
+    platEditor,
 }

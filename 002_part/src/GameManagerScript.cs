@@ -467,9 +467,11 @@ public class GameManagerScript : MonoBehaviour
         return (int) GameManagerScript.steamManager.GetLevelTimeForLevel(s);
     }
 
-    public static int getSecretUnlocked(string s) { return 1; }
+    public static int getSecretUnlocked(string s) { return GameManagerScript.steamManager.GetSecretUnlocked(s) ? 1 : 0; }
 
     public static void updateSecretsUnlocked(string s) {
+        GameManagerScript.steamManager.SetSecretUnlocked(s);
+        GameManagerScript.CheckAndSaveUpdates();
     }
 
     public static void updateTimeForCurrentLevel(int t) {
@@ -480,23 +482,17 @@ public class GameManagerScript : MonoBehaviour
         GameManagerScript.steamManager.SetLevelDataForLevel(Application.loadedLevelName, data);
     }
 
-    public static void incrementTotalShotsFired() {
-    }
+    public static void incrementTotalShotsFired() { GameManagerScript.steamManager.IncrementTotalShotsFired(); }
 
-    public static void incrementTotalShotsLanded() {
-    }
+    public static void incrementTotalShotsLanded() { GameManagerScript.steamManager.IncrementTotalShotsLanded(); }
 
-    public static void incrementTotalAttempts() {
-    }
+    public static void incrementTotalAttempts() { GameManagerScript.steamManager.IncrementTotalAttempts(); }
 
-    public static void incrementTotalWins() {
-    }
+    public static void incrementTotalWins() { GameManagerScript.steamManager.IncrementTotalWins(); }
 
-    public static void incrementTotalHardParries() {
-    }
+    public static void incrementTotalHardParries() { GameManagerScript.steamManager.IncrementTotalHardParries(); }
 
-    public static void storeStats() {
-    }
+    public static void storeStats() { GameManagerScript.steamManager.StoreStats(); }
 
     public static bool IsSteamEnabled() { return false; }
 
@@ -550,7 +546,7 @@ public class GameManagerScript : MonoBehaviour
         QualitySettings.vSyncCount = PlayerPrefs.GetInt("vsync", 0);
         QualitySettings.antiAliasing = PlayerPrefs.GetInt("aa", 2);
         GameManagerScript.classAudio.mute = PlayerPrefs.GetInt("sfx", 1) <= 0;
-        MyStandaloneInputModule.x360ControllerOnPC = true;
+        MyStandaloneInputModule.x360ControllerOnPC = PlayerPrefs.GetInt("x360ControllerOnPC", 1) == 1;
         GameManagerScript.initialize();
         if (GameManagerScript.developermode)
             Debug.Log("GameManager Initialized in Developer Mode");
@@ -638,8 +634,7 @@ public class GameManagerScript : MonoBehaviour
         return str;
     }
 
-    public static void awardAchievement(string s) {
-    }
+    public static void awardAchievement(string s) { GameManagerScript.steamManager.UnlockAchievement(s); }
 
     public static void checkAndAwardAchievements() {
         if (GameManagerScript.getWorldCompletionStatus("city") == 7)

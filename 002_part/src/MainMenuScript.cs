@@ -384,7 +384,9 @@ public class MainMenuScript : MonoBehaviour {
 	
 	
 	public virtual void OptionsMenuOn() {
-
+		OptionsMenu.gameObject.SetActive(true);
+		OptionsMenu.activate();
+		ScreenUI.gameObject.SetActive(false);
 	}
 	
 

@@ -58,6 +58,12 @@ public class OptionsUIScript : MonoBehaviour
         }
         else if (menuName == "credits")
             target = this.creditsMenu;
+        else if (menuName == "controls")
+            target = this.controlsMenu;
+        else if (menuName == "video")
+            target = this.videoMenu;
+        else if (menuName == "game")
+            target = this.gameMenu;
         else
         if (menuName == "options")
             target = this.optionsMenu;
@@ -129,6 +135,28 @@ public class OptionsUIScript : MonoBehaviour
     }
     public virtual void refresh()
     {
+        if (this.rebindKeysText == null)
+        {
+            this.rebindKeysText = new Dictionary<string, Text>();
+            foreach (Text keyText in this.rebindMenu.GetComponentsInChildren<Text>(true))
+                if (keyText.name.StartsWith("customKey"))
+                    this.rebindKeysText[keyText.name] = keyText;
+        }
+        this.vsyncText.text = "vsync " + (QualitySettings.vSyncCount > 0 ? "on" : "off");
+        this.aaText.text = "anti-aliasing " + QualitySettings.antiAliasing + "x";
+        this.cuntconfigText.text = "controller " + (MyStandaloneInputModule.x360ControllerOnPC ? "on" : "off");
+        this.framelimitText.text = Application.targetFrameRate == -1 ? "no frame limit" : "frame limit " + Application.targetFrameRate;
+        this.senseiText.text = "sensitivity " + Mathf.Floor(GameManagerScript.getMouseSensitivity());
+        this.invertText.text = GameManagerScript.getMousePotential() == 1 ? "look normal" : "look inverted";
+        this.musicText.text = GameManagerScript.gameMusic.getSlider() <= (float) 0.1 ? "music off" : "music " + Mathf.Floor(GameManagerScript.gameMusic.getSlider() * 100) + "%";
+        this.sfxText.text = "sound effects " + (GameManagerScript.classAudio.mute ? "off" : "on");
+        this.timerDisplayText.text = "timer " + (PlayerPrefs.GetInt("timerdisplay", 0) == 1 ? "on" : "off");
+        this.readyPauseText.text = "ready pause " + (PlayerPrefs.GetInt("readypause", 1) == 1 ? "on" : "off");
+        this.resolutionText.text = string.Empty + Screen.resolutions[this.selectedRes].width + "x" + Screen.resolutions[this.selectedRes].height;
+        foreach (string key in MyStandaloneInputModule.keyMap.Keys)
+            if (this.rebindKeysText.ContainsKey("customKey" + key))
+                this.rebindKeysText["customKey" + key].text = key + " - " + MyStandaloneInputModule.GetCustomKeyMap(key);
+        this.exitText.text = "exit";
     }
     public virtual void Start()
     {
@@ -143,6 +171,14 @@ public class OptionsUIScript : MonoBehaviour
     }
     public virtual void Update()
     {
+        if (MyStandaloneInputModule.OpenToRebind())
+            foreach (KeyCode keycode in System.Enum.GetValues(typeof(KeyCode)))
+                if (Input.GetKeyDown(keycode))
+                {
+                    this.rebindMessageText.text = MyStandaloneInputModule.Rebind(keycode);
+                    this.refresh();
+                    break;
+                }
     }
     public virtual void toggleReadyPause()
     {

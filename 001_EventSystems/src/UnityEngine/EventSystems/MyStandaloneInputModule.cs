@@ -40,6 +40,8 @@ namespace UnityEngine.EventSystems
             keyMap.Add("Restart", KeyCode.R);
             keyMap.Add("Back", KeyCode.Q);
             keyMap.Add("Look",  KeyCode.F);
+            foreach (string k in new List<string>(keyMap.Keys))
+                keyMap[k] = (KeyCode)PlayerPrefs.GetInt("customKey" + k, (int)keyMap[k]);
             workingPlatform = WorkingPlatform.FIRETV;
 
             x360ControllerOnPC = true;
