@@ -208,10 +208,11 @@ public static class Scenes
     //   ahead:  exit "Exit" (tag end) (0, 1, 10) 2x2x1: walking straight ahead reaches it in about 1.4 s.
     //   left, in front of the wall: forest dude "ForestDude" (-2, 0.5, 2) (stand at (-2, 0.5, 2) and jump to land on it);
     //           dude "Dude" (-2, 0.5, 6) (the auto-aim's pick from the spawn); red acid "RedAcid" (-2, 0.5, 9);
-    //           object placer "ObjectPlacer" (-2, 2, -4) 3x1x3 over the floor.
+    //           object placer "ObjectPlacer" (-2, 2, -4) 3x1x3 over the floor, placing copies of "Grass" (-2, 0, -4).
     //   left wall "Wall" (-5, 2, 10) 1x4x30; behind it (x < -5.5) three rooms split by walls "WallA" (-12, 2, 8) and
-    //           "WallB" (-12, 2, 16), 13x4x1: turret "Turret" (-7, 0.5, 3); drone "Drone" (-7, 3, 12) carrying the homing
-    //           turret "DroneTurret" (-7, 2, 12); one-shot "OneShot" (-7, 1, 20) (fires 0.5 s after it sees the player).
+    //           "WallB" (-12, 2, 16), 13x4x1: turret "Turret" (-7, 0.5, 3); friendly turret "FriendlyTurret" (-9, 0.5, 6)
+    //           (killing it fails the level; shoot it from (-6, 0.5, 6) facing -x); drone "Drone" (-7, 3, 12) carrying the
+    //           homing turret "DroneTurret" (-7, 2, 12); one-shot "OneShot" (-7, 1, 20) (fires 0.5 s after it sees the player).
     //           Turrets hold fire within 5 units, so stepping through the wall next to one (e.g. to (-6, 0.5, 3)) is safe.
     //   right:  portal "PortalA" (3, 1, 2) -> "PortalB" (3, 1, -4) and back (from (3, 0.5, -2) facing +z, your own shot
     //           comes out of PortalB behind you); good dude "GoodDude" (2, 0.5, 6); ninja "Ninja" (4, 0.5, 8);
@@ -272,6 +273,7 @@ public static class Scenes
         Box("WallA", -12, 2, 8, 13, 4, 1);
         Box("WallB", -12, 2, 16, 13, 4, 1);
         Turret(Box("Turret", -7, 0.5f, 3));
+        Turret(Box("FriendlyTurret", -9, 0.5f, 6)).friendly = true;
         var drone = Box("Drone", -7, 3, 12);
         drone.AddComponent<DroneScript>();
         var dt = Obj("DroneTurret", drone.transform, 0, -1, 0);
@@ -300,9 +302,8 @@ public static class Scenes
         var red = Box("RedAcid", -2, 0.5f, 9);
         red.AddComponent<AudioSource>().clip = Clip("sizzle");
         red.AddComponent<RedAcidScript>();
-        var grass = Obj("Grass");
+        var grass = Obj("Grass", null, -2, 0, -4);
         grass.AddComponent<MeshRenderer>();
-        grass.SetActive(false);
         var placer = Obj("ObjectPlacer", null, -2, 2, -4);
         placer.transform.localScale = new Vector3(3, 1, 3);
         var op = placer.AddComponent<ObjectPlacerScript>();

@@ -28,12 +28,14 @@ namespace UnityEngine
         public static int antiAliasing { get; set; }
     }
 
-    public class Material { public Color color = new Color(1, 1, 1, 1); }
+    public class Material { public Color color = new Color(1, 1, 1, 1); internal Renderer owner; }
 
+    // Reading material gives this renderer its own copy of the shared one (an Instantiate copy shares it until then).
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material = new Material();
+        public Material sharedMaterial = new Material();
+        public Material material { get { if (sharedMaterial.owner != this) sharedMaterial = new Material { color = sharedMaterial.color, owner = this }; return sharedMaterial; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -58,26 +60,30 @@ namespace UnityEngine
 
     public class GUITexture : Behaviour { public Rect pixelInset; }
 
-    // Text shown on screen: a change while the object is active in the hierarchy prints "[object name] text" (newlines as " / ").
+    // Text shown on screen: a change while the text is enabled and active in the hierarchy prints "[object name] text"
+    // (newlines as " / "); so does a text that is not empty when it becomes enabled and active (OnEnable).
     internal static class Shown
     {
-        internal static void Set(Component c, ref string field, string value)
+        internal static void Set(MonoBehaviour c, ref string field, string value)
         {
             if (field == value) return;
             field = value;
-            if (c.gameObject.activeInHierarchy) Engine.Output.WriteLine("[" + c.gameObject.name + "] " + (value ?? "").Replace("\n", " / "));
+            if (c.live) Print(c, value);
         }
+        internal static void Print(Component c, string value) { Engine.Output.WriteLine("[" + c.gameObject.name + "] " + (value ?? "").Replace("\n", " / ")); }
     }
 
-    public class TextMesh : Component
+    public class TextMesh : MonoBehaviour
     {
         string t = "";
         public string text { get { return t; } set { Shown.Set(this, ref t, value); } }
+        void OnEnable() { if (!string.IsNullOrEmpty(t)) Shown.Print(this, t); }
     }
 
-    public class GUIText : Behaviour
+    public class GUIText : MonoBehaviour
     {
         string t = "";
         public string text { get { return t; } set { Shown.Set(this, ref t, value); } }
+        void OnEnable() { if (!string.IsNullOrEmpty(t)) Shown.Print(this, t); }
     }
 }

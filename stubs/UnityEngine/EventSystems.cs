@@ -75,6 +75,7 @@ namespace UnityEngine.EventSystems
             if (currentSelectedGameObject == selected) return;
             if (currentSelectedGameObject != null) lastSelectedGameObject = currentSelectedGameObject;
             currentSelectedGameObject = selected;
+            if (selected != null) Engine.Output.WriteLine("[selected] " + selected.name);
         }
 
         // One frame of the module: update, check support, activate when it asks to, then process.

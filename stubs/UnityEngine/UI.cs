@@ -29,11 +29,12 @@ namespace UnityEngine.UI
 
     public class Image : Graphic { }
 
-    // Prints like a text mesh when its text changes.
+    // Prints like a text mesh when its text changes or it becomes enabled and active.
     public class Text : Graphic
     {
         string t = "";
         public string text { get { return t; } set { Shown.Set(this, ref t, value); } }
+        void OnEnable() { if (!string.IsNullOrEmpty(t)) Shown.Print(this, t); }
     }
 
     public class Selectable : UIBehaviour, IMoveHandler
