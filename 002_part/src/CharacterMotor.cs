@@ -68,6 +68,7 @@ public class CharacterMotor : MonoBehaviour
     public virtual void unfreeze ()
     {
         velocity = Vector3.zero;
+        inputMoveDirection = Vector3.zero;
     }
     
     public virtual void OnControllerColliderHit (ControllerColliderHit hit)

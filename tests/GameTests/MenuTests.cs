@@ -36,6 +36,8 @@ public class MenuTests
     [Fact]
     public void Browse_TheHighlightCarriesLevelNumberScorecardAndStars()
     {
+        foreach (string level in new[] { "jumping", "shooting", "straightshooting" })
+            Game.Save.SetLevelDataForLevel(level, GameManagerScript.getDataForLevel(level) | 1);
         Game.Save.SetLevelDataForLevel("twotier", 3);
         Game.Save.SetLevelTimeForLevel("twotier", 1234);
         var menu = Game.Menu();
