@@ -243,7 +243,7 @@ public static class Scenes
         lm.fallHeight = -20; lm.ceiling = 40; lm.hardTime = 4; lm.specialTime = 2;
         var bullet = Box("Bullet", 0, 0, 0, 0.2f, 0.2f, 0.2f, 10);
         bullet.tag = "bullet";
-        bullet.AddComponent<Rigidbody>().useGravity = false;
+        bullet.AddComponent<Rigidbody>();
         bullet.AddComponent<MeshRenderer>();
         bullet.AddComponent<Bullet>().aimable = bullet.AddComponent<AimableScript>();
         bullet.SetActive(false);

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public struct Resolution
     {
-        public int width, height, refreshRate;
-        public Resolution(int w, int h) { width = w; height = h; refreshRate = 60; }
+        public int width, height;
+        public Resolution(int w, int h) { width = w; height = h; }
     }
 
     public static class Screen

@@ -94,7 +94,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Output.WriteLine(message); }
-        public static void LogWarning(object message) { Engine.Output.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Engine.Output.WriteLine("Error: " + message); }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
         public bool used { get; private set; }
         public void Use() { used = true; }
-        public GameObject selectedObject { get { return system.currentSelectedGameObject; } set { system.SetSelectedGameObject(value, this); } }
     }
 
     public class AxisEventData : BaseEventData

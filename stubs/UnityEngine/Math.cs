@@ -21,14 +21,12 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return F.Sqrt(sqrMagnitude); } }
         public Vector3 normalized { get { return Normalize(this); } }
-        public void Normalize() { this = Normalize(this); }
         public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
@@ -172,8 +170,6 @@ namespace UnityEngine
         public static bool Approximately(float a, float b) { return F.Abs(b - a) < F.Max(1e-6f * F.Max(F.Abs(a), F.Abs(b)), 1.1e-44f); }
         public static float Acos(float f) { return F.Acos(f); }
         public static float Sin(float f) { return F.Sin(f); }
-        public static float Cos(float f) { return F.Cos(f); }
-        public static float Sqrt(float f) { return F.Sqrt(f); }
     }
 
     // Seeded with a fixed value so runs repeat.

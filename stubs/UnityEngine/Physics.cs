@@ -25,14 +25,11 @@ namespace UnityEngine
     }
 
     public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { }
-    public class CapsuleCollider : Collider { }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public bool freezeRotation;
-        public bool useGravity;
     }
 
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -152,11 +149,7 @@ namespace UnityEngine
         {
             Rigidbody[] rbs = Object.FindObjectsOfType<Rigidbody>();
             float far = 0;
-            foreach (Rigidbody rb in rbs)
-            {
-                if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f * dt, 0);
-                far = Math.Max(far, rb.velocity.magnitude * dt);
-            }
+            foreach (Rigidbody rb in rbs) far = Math.Max(far, rb.velocity.magnitude * dt);
             int n = Math.Max(1, (int)Math.Ceiling(far / 0.1f));
             for (int s = 0; s < n; s++)
             {

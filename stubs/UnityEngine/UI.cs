@@ -65,14 +65,13 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData) { if (interactable) onClick.Invoke(); }
     }
 
-    // value stays in minValue..maxValue; onValueChanged runs when it changes. Left/right steps by 1 when the range is 2 or more
-    // (or wholeNumbers), else by a tenth of the range; up/down navigates.
+    // value stays in minValue..maxValue; onValueChanged runs when it changes. Left/right steps by 1 when the range is 2 or more,
+    // else by a tenth of the range; up/down navigates.
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0, maxValue = 1;
-        public bool wholeNumbers;
         float v;
 
         public float value
@@ -80,8 +79,7 @@ namespace UnityEngine.UI
             get { return v; }
             set
             {
-                float n = wholeNumbers ? System.MathF.Round(value) : value;
-                n = n < minValue ? minValue : n > maxValue ? maxValue : n;
+                float n = value < minValue ? minValue : value > maxValue ? maxValue : value;
                 if (n == v) return;
                 v = n;
                 onValueChanged.Invoke(v);
@@ -90,7 +88,7 @@ namespace UnityEngine.UI
 
         public override void OnMove(AxisEventData eventData)
         {
-            float step = wholeNumbers || maxValue - minValue >= 2 ? 1 : (maxValue - minValue) / 10;
+            float step = maxValue - minValue >= 2 ? 1 : (maxValue - minValue) / 10;
             if (eventData.moveDir == MoveDirection.Left) value -= step;
             else if (eventData.moveDir == MoveDirection.Right) value += step;
             else base.OnMove(eventData);
