@@ -12,12 +12,13 @@ namespace UnityEngine
         // Stands in for the monitor's modes.
         static readonly Resolution[] modes = { new Resolution(1280, 720), new Resolution(1600, 900), new Resolution(1920, 1080) };
         public static Resolution[] resolutions { get { return (Resolution[])modes.Clone(); } }
-        public static Resolution currentResolution { get; private set; } = new Resolution(1920, 1080);
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        // The screen mode and size are kept in the player preferences, as the player keeps them, and come back at the next start.
+        public static Resolution currentResolution { get { return new Resolution(width, height); } }
+        public static int width { get { return PlayerPrefs.GetInt("Screen width", 1920); } }
+        public static int height { get { return PlayerPrefs.GetInt("Screen height", 1080); } }
+        public static bool fullScreen { get { return PlayerPrefs.GetInt("Screen fullscreen", 1) == 1; } set { PlayerPrefs.SetInt("Screen fullscreen", value ? 1 : 0); } }
         public static bool lockCursor { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; currentResolution = new Resolution(w, h); }
+        public static void SetResolution(int w, int h, bool full) { PlayerPrefs.SetInt("Screen width", w); PlayerPrefs.SetInt("Screen height", h); fullScreen = full; }
     }
 
     public static class Cursor { public static bool visible { get; set; } = true; }

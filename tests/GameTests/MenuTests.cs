@@ -138,6 +138,11 @@ public class MenuTests
         Assert.Equal(Application.targetFrameRate, PlayerPrefs.GetInt("targetframerate"));
         Assert.Contains("[framelimitText] " + options.framelimitText.text, Game.Shown());
         Game.Play("AndroidCancel", "", "AndroidCancel", "");
+
+        var again = new Restarted();
+        again.Play("AndroidCancel", "", "*30", "AndroidSubmit", "");
+        Assert.Equal(options.windowedText.text, again.Find("windowedText").GetComponent("Text").text);
+        Assert.Equal("1600x900", again.Find("resolutionText").GetComponent("Text").text);
     }
 
     [Fact]
