@@ -83,11 +83,10 @@ public class LevelManagerScript : MonoBehaviour
     private void sweep ()
     {
         sweepPending = false;
-        foreach (MonoBehaviour behaviour in FindObjectsOfType<MonoBehaviour>()) {
-            var reset = behaviour.GetType().GetMethod("reset", Type.EmptyTypes);
+        foreach (Transform t in FindObjectsOfType<Transform>()) {
             // Bullets are being removed, so they are left alone.
-            if (reset != null && behaviour.GetComponent<Bullet>() == null) {
-                reset.Invoke(behaviour, null);
+            if (t.GetComponent<Bullet>() == null) {
+                t.gameObject.SendMessage("reset", SendMessageOptions.DontRequireReceiver);
             }
         }
     }
