@@ -216,6 +216,7 @@ public class SteamManager : MonoBehaviour
             byte[] bytes = m.ToArray();
             Debug.Log("Saving bytes to Local File : " + bytes.Length);
             System.IO.File.WriteAllBytes(Application.persistentDataPath + System.IO.Path.DirectorySeparatorChar + saveFileName, bytes);
+            fileSaveRequired = false;
         }
     }
 

@@ -187,7 +187,7 @@ public class DudeTurretScript : MonoBehaviour
                 aimable.kill();
             }
             state = 0;
-            transform.GetComponent<Collider>().enabled = true;
+            transform.GetComponent<Collider>().enabled = false;
             if (attachedDrone != null) {
                 attachedDrone.destroy();
             }

@@ -415,7 +415,7 @@ public class GameManagerScript : MonoBehaviour
     public static void setGunColor(int c) { PlayerPrefs.SetInt("guncolor", c); }
 
     public static float getMouseSensitivity() {
-        GameManagerScript.sensitivity = PlayerPrefs.GetFloat("sensitivity", 40f);
+        GameManagerScript.sensitivity = PlayerPrefs.GetFloat("sensitivity", 30f);
         return GameManagerScript.sensitivity;
     }
 
@@ -424,7 +424,7 @@ public class GameManagerScript : MonoBehaviour
         if (GameManagerScript.sensitivity < 1f)
             GameManagerScript.sensitivity = 1f;
         if (GameManagerScript.sensitivity > 500f)
-            GameManagerScript.sensitivity = 300f;
+            GameManagerScript.sensitivity = 500f;
         PlayerPrefs.SetFloat("sensitivity", GameManagerScript.sensitivity);
     }
 

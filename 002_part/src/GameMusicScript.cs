@@ -48,6 +48,8 @@ public class GameMusicScript : MonoBehaviour
         if (this.panLength <= 0f)
             this.panLength = 1f;
         this.timer = t;
+        if (this.timer <= 0f)
+            this.setVolume(l);
     }
 
     public virtual void setVolume(float l) {

@@ -51,6 +51,7 @@ public class MenuScript : MonoBehaviour {
 		if (e > subs.Length)	e = subs.Length;
 		
 		activeLength = e;
+		if (highlight >= activeLength) highlight = activeLength - 1;
 		for (var i=0;i<subs.Length;i++)
 			subs[i].gameObject.SetActive(i < activeLength);
 	}

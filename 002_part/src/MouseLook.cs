@@ -29,8 +29,10 @@ public class MouseLook : MonoBehaviour {
 	private float motionY;
 	
 	public virtual void Snap () {
-		if (axes == RotaionAxes.MouseXAndY)
-		rotationY = -transform.localEulerAngles.x;
+		if (axes == RotaionAxes.MouseXAndY) {
+			rotationY = -transform.localEulerAngles.x;
+			if (rotationY < -180) rotationY += 360;
+		}
 		else if (axes ==  RotaionAxes.MouseX)
 		transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);
 		else {

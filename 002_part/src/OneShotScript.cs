@@ -64,7 +64,7 @@ public class OneShotScript : MonoBehaviour
                     bullet.aimable.reset();
                     bullet.transform.localScale *= this.bulletScale;
                     bullet.speed = 30 * this.speedMultiplier;
-                    bullet.GetComponent<Rigidbody>().velocity = velocity * this.speedMultiplier;
+                    bullet.GetComponent<Rigidbody>().velocity = velocity;
                     bullet.transform.LookAt(bullet.transform.position + velocity);
                 }
             }

@@ -162,5 +162,12 @@ public class ShootingTests
         Assert.Equal(Aim("Dude"), LevelManagerScript.autoAimSnap());       // nearer the centre than the ninja
         Game.Play(Turn(-90));
         Assert.Equal(Aim("Dude"), LevelManagerScript.autoAimSnap());       // the turret ahead is behind the wall
+
+        var head = Game.Get<MouseLook>("Main Camera");   // a two-axis look pitched up keeps its pitch through a snap
+        head.axes = RotaionAxes.MouseXAndY;
+        head.transform.localEulerAngles = new Vector3(-10, 0, 0);
+        head.Snap();
+        Game.Play("");
+        Assert.Equal(350f, head.transform.localEulerAngles.x, 1);
     }
 }

@@ -172,7 +172,7 @@ namespace UnityEngine.EventSystems
                 return "" + keycode + "\nreserved";
             }
 
-            if (keycode >= KeyCode.JoystickButton1 && keycode <= KeyCode.Joystick4Button19)
+            if (keycode >= KeyCode.JoystickButton0 && keycode <= KeyCode.Joystick4Button19)
             {
                 return "press key to rebind";
             }
