@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityScript.Lang;
 
 [Serializable]
 public class GameManagerScript : MonoBehaviour
@@ -267,12 +265,8 @@ public class GameManagerScript : MonoBehaviour
     public static bool getWorldProgressed(string w) {
         bool flag;
         if (GameManagerScript.worldCompletionCountHashtable.ContainsKey(w)) {
-            Debug.Log(
-                RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition(
-                        RuntimeServices.op_Addition(RuntimeServices.op_Addition(w, " -- "),
-                            (object)GameManagerScript.worldCompletionCountHashtable[w]), ","),
-                    (object)GameManagerScript.worldProgressCountHashtable[w]));
+            Debug.Log(w + " -- " + GameManagerScript.worldCompletionCountHashtable[w] + "," +
+                      GameManagerScript.worldProgressCountHashtable[w]);
             flag = GameManagerScript.worldCompletionCountHashtable[w] >=
                    GameManagerScript.worldProgressCountHashtable[w];
         } else
@@ -283,11 +277,8 @@ public class GameManagerScript : MonoBehaviour
     public static string getWorldUnlockString(string w) {
         return !GameManagerScript.worldCompletionCountHashtable.ContainsKey(w)
             ? string.Empty
-            : RuntimeServices.op_Addition(
-                RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition(string.Empty,
-                        (object)GameManagerScript.worldCompletionCountHashtable[w]), "/"),
-                (object)GameManagerScript.worldProgressCountHashtable[w]);
+            : string.Empty + GameManagerScript.worldCompletionCountHashtable[w] + "/" +
+              GameManagerScript.worldProgressCountHashtable[w];
     }
 
     public static int getWorldIndexFromWorld(string w) {
@@ -558,7 +549,7 @@ public class GameManagerScript : MonoBehaviour
 
     public static void loadLevel(string levelName) {
         GameManagerScript.gameMusic.panVolume(1f, 1f);
-        Debug.Log(RuntimeServices.op_Addition("Loading Level ", levelName));
+        Debug.Log("Loading Level " + levelName);
         GameManagerScript.currentLevelName = levelName;
         GameManagerScript.playStoreBellsSound();
         Application.LoadLevel(levelName);
@@ -741,7 +732,7 @@ public class GameManagerScript : MonoBehaviour
             if (GameManagerScript.gameInitialized &&
                 GameManagerScript.worldCompletionHashtable[str] != num2) {
                 GameManagerScript.celebrateWorld = str;
-                Debug.Log(RuntimeServices.op_Addition("Star Earned : ", GameManagerScript.celebrateWorld));
+                Debug.Log("Star Earned : " + GameManagerScript.celebrateWorld);
             }
 
             if (GameManagerScript.gameInitialized &&
@@ -749,7 +740,7 @@ public class GameManagerScript : MonoBehaviour
                 GameManagerScript.worldProgressCountHashtable[str] &&
                 GameManagerScript.worldProgressCountHashtable[str] <= num3) {
                 GameManagerScript.celebrateWorld = GameManagerScript.getNextWorldForWorld(str);
-                Debug.Log(RuntimeServices.op_Addition("World unlocked : ", GameManagerScript.celebrateWorld));
+                Debug.Log("World unlocked : " + GameManagerScript.celebrateWorld);
             }
 
             GameManagerScript.worldCompletionCountHashtable[str] = num3;

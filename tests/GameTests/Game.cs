@@ -78,7 +78,7 @@ public sealed class Restarted : AssemblyLoadContext
     protected override Assembly Load(AssemblyName name)
     {
         string path = Path.Combine(dir, name.Name + ".dll");
-        return name.Name is "Example" or "Game" or "UnityEngine" or "Boo.Lang" ? LoadFromAssemblyPath(path) : null;
+        return name.Name is "Example" or "Game" or "UnityEngine" ? LoadFromAssemblyPath(path) : null;
     }
     public Type Unity(string type) { return LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine." + type); }
     public Type Type(string type) { return LoadFromAssemblyName(new AssemblyName("Game")).GetType(type); }
