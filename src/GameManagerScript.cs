@@ -110,7 +110,7 @@ public class GameManagerScript : MonoBehaviour
         worldStarCountHashtable.Add("forest", 0);
         worldStarCountHashtable.Add("swamp", 0);
         worldStarCountHashtable.Add("mountains", 0);
-        string[] strArray1 = new string[20]
+        string[] cityLevels = new string[20]
         {
       "jumping",
       "shooting",
@@ -133,8 +133,8 @@ public class GameManagerScript : MonoBehaviour
       "hotel",
       "thewaydown"
         };
-        worldLevelHashtable.Add("city", strArray1);
-        string[] strArray2 = new string[20]
+        worldLevelHashtable.Add("city", cityLevels);
+        string[] villageLevels = new string[20]
         {
       "jumpad",
       "choice",
@@ -157,8 +157,8 @@ public class GameManagerScript : MonoBehaviour
       "reversi1",
       "verticalchase"
         };
-        worldLevelHashtable.Add("village", strArray2);
-        string[] strArray3 = new string[22]
+        worldLevelHashtable.Add("village", villageLevels);
+        string[] forestLevels = new string[22]
         {
       "torpedointro",
       "forestintro",
@@ -183,8 +183,8 @@ public class GameManagerScript : MonoBehaviour
       "heliintro",
       "juggling"
         };
-        worldLevelHashtable.Add("forest", strArray3);
-        string[] strArray4 = new string[22]
+        worldLevelHashtable.Add("forest", forestLevels);
+        string[] swampLevels = new string[22]
         {
       "portals",
       "stareintro",
@@ -209,8 +209,8 @@ public class GameManagerScript : MonoBehaviour
       "darkreversi",
       "bridged"
         };
-        worldLevelHashtable.Add("swamp", strArray4);
-        string[] strArray5 = new string[16]
+        worldLevelHashtable.Add("swamp", swampLevels);
+        string[] mountainsLevels = new string[16]
         {
       "hetro",
       "hirdles",
@@ -229,16 +229,16 @@ public class GameManagerScript : MonoBehaviour
       "platformer",
       "tolovelyplanet"
         };
-        worldLevelHashtable.Add("mountains", strArray5);
+        worldLevelHashtable.Add("mountains", mountainsLevels);
     }
 
     public static int getLevelIndexInWorld(string w, string l) {
         if (GameManagerScript.worldLevelHashtable == null)
             return -1;
         if (GameManagerScript.worldLevelHashtable.ContainsKey(w)) {
-            for (int index1 = 0; index1 < GameManagerScript.worldLevelHashtable[w].Length; ++index1) {
-                if (GameManagerScript.worldLevelHashtable[w][index1] == l)
-                    return index1;
+            for (int index = 0; index < GameManagerScript.worldLevelHashtable[w].Length; ++index) {
+                if (GameManagerScript.worldLevelHashtable[w][index] == l)
+                    return index;
             }
         }
         return -1;
@@ -263,15 +263,15 @@ public class GameManagerScript : MonoBehaviour
     }
 
     public static bool getWorldProgressed(string w) {
-        bool flag;
+        bool progressed;
         if (GameManagerScript.worldCompletionCountHashtable.ContainsKey(w)) {
             Debug.Log(w + " -- " + GameManagerScript.worldCompletionCountHashtable[w] + "," +
                       GameManagerScript.worldProgressCountHashtable[w]);
-            flag = GameManagerScript.worldCompletionCountHashtable[w] >=
-                   GameManagerScript.worldProgressCountHashtable[w];
+            progressed = GameManagerScript.worldCompletionCountHashtable[w] >=
+                         GameManagerScript.worldProgressCountHashtable[w];
         } else
-            flag = false;
-        return flag;
+            progressed = false;
+        return progressed;
     }
 
     public static string getWorldUnlockString(string w) {
@@ -282,55 +282,53 @@ public class GameManagerScript : MonoBehaviour
     }
 
     public static int getWorldIndexFromWorld(string w) {
-        int num = 0;
-        string s = w;
-        if (s == "city")
-            num = 0;
-        else if (s == "village")
-            num = 1;
-        else if (s == "forest")
-            num = 2;
-        else if (s == "swamp")
-            num = 3;
-        else if (s == "mountains")
-            num = 4;
+        int index = 0;
+        if (w == "city")
+            index = 0;
+        else if (w == "village")
+            index = 1;
+        else if (w == "forest")
+            index = 2;
+        else if (w == "swamp")
+            index = 3;
+        else if (w == "mountains")
+            index = 4;
         else
-            num = 0;
-        return num;
+            index = 0;
+        return index;
     }
 
     public static bool isValidWorldName(string w) {
-        bool flag = false;
-        string s = w;
-        if (s == "city" || s == "village" || s == "forest" || s == "swamp" || s == "mountains")
-            flag = true;
-        return flag;
+        bool valid = false;
+        if (w == "city" || w == "village" || w == "forest" || w == "swamp" || w == "mountains")
+            valid = true;
+        return valid;
     }
 
     public static string getWorldFromWorldIndex(int w) {
-        string str = string.Empty;
+        string world = string.Empty;
         switch (w) {
             case 0:
-                str = "city";
+                world = "city";
                 break;
             case 1:
-                str = "village";
+                world = "village";
                 break;
             case 2:
-                str = "forest";
+                world = "forest";
                 break;
             case 3:
-                str = "swamp";
+                world = "swamp";
                 break;
             case 4:
-                str = "mountains";
+                world = "mountains";
                 break;
             default:
-                str = "city";
+                world = "city";
                 break;
         }
 
-        return str;
+        return world;
     }
 
     public static void playSlutchSound() { GameManagerScript.classAudio.PlayOneShot(GameManagerScript.slutchSound); }
@@ -445,9 +443,7 @@ public class GameManagerScript : MonoBehaviour
 
     public static void toggleSFX() {
         GameManagerScript.classAudio.mute = !GameManagerScript.classAudio.mute;
-        string key = "sfx";
-        int num = !GameManagerScript.classAudio.mute ? 1 : 0;
-        PlayerPrefs.SetInt(key, num);
+        PlayerPrefs.SetInt("sfx", !GameManagerScript.classAudio.mute ? 1 : 0);
     }
 
     public static int getDataForLevel(string s) {
@@ -603,26 +599,26 @@ public class GameManagerScript : MonoBehaviour
     }
 
     public static string getNextWorldForWorld(string w) {
-        string str;
+        string next;
         switch (w) {
             case "city":
-                str = "village";
+                next = "village";
                 break;
             case "village":
-                str = "forest";
+                next = "forest";
                 break;
             case "forest":
-                str = "swamp";
+                next = "swamp";
                 break;
             case "swamp":
-                str = "mountains";
+                next = "mountains";
                 break;
             default:
-                str = w;
+                next = w;
                 break;
         }
 
-        return str;
+        return next;
     }
 
     public static void awardAchievement(string s) { GameManagerScript.steamManager.UnlockAchievement(s); }
@@ -643,54 +639,54 @@ public class GameManagerScript : MonoBehaviour
             (GameManagerScript.getSecretUnlocked("GUNPART4") != 0 &&
              GameManagerScript.getSecretUnlocked("GUNPART5") != 0))
             GameManagerScript.awardAchievement("ACH_GUNPART");
-        int num = 0;
+        int secretsFound = 0;
         if (GameManagerScript.getSecretUnlocked("GUNPART2") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GUNPART3") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GUNPART4") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GUNPART5") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GOLDENPURSE") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GOLDPHONE") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("PINKCD") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("PLANETSHRINE") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("COLAGLASS") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("HUNGRYSAMURAI") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GRAVES") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GOLDENBOMBER") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("HIDDENGUN") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("GOLDENKATANA") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("PEARLDAGGER") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("FORESTGUY") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("DRINK") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("SWAMPBUDDY") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("HIDEOUT") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("BIRDSNEST") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("TICKET") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("RITUALDETAILS") != 0)
-            ++num;
+            ++secretsFound;
         if (GameManagerScript.getSecretUnlocked("RITUAL") != 0)
-            ++num;
-        if (num == 23)
+            ++secretsFound;
+        if (secretsFound == 23)
             GameManagerScript.awardAchievement("ACH_SECRETS");
         if (GameManagerScript.getSecretUnlocked("PEARLDAGGER") != 0)
             GameManagerScript.awardAchievement("ACH_PEARLDAGGER");
@@ -707,44 +703,42 @@ public class GameManagerScript : MonoBehaviour
 
     public static void checkWorldCompletion() {
         GameManagerScript.celebrateWorld = string.Empty;
-        foreach (string str in GameManagerScript.worldLevelHashtable.Keys) {
-            int num1 = 0;
-            int num2 = 7;
-            int num3 = 0;
-            int num4 = 0;
-            string[] strArray = GameManagerScript.worldLevelHashtable[str];
-            int index = 0;
-            int length = strArray.Length;
-            for (; index < length; ++index) {
-                num1 = GameManagerScript.getDataForLevel(strArray[index]);
-                num2 &= num1;
-                if ((num1 & 1) == 1)
-                    ++num4;
-                if ((num1 & 2) == 2)
-                    ++num4;
-                if ((num1 & 4) == 4)
-                    ++num4;
-                if (num1 > 0)
-                    ++num3;
+        foreach (string world in GameManagerScript.worldLevelHashtable.Keys) {
+            int levelData = 0;
+            int completion = 7;
+            int levelsDone = 0;
+            int stars = 0;
+            string[] levels = GameManagerScript.worldLevelHashtable[world];
+            for (int index = 0; index < levels.Length; ++index) {
+                levelData = GameManagerScript.getDataForLevel(levels[index]);
+                completion &= levelData;
+                if ((levelData & 1) == 1)
+                    ++stars;
+                if ((levelData & 2) == 2)
+                    ++stars;
+                if ((levelData & 4) == 4)
+                    ++stars;
+                if (levelData > 0)
+                    ++levelsDone;
             }
 
-            GameManagerScript.worldStarCountHashtable[str] = num4;
+            GameManagerScript.worldStarCountHashtable[world] = stars;
             if (GameManagerScript.gameInitialized &&
-                GameManagerScript.worldCompletionHashtable[str] != num2) {
-                GameManagerScript.celebrateWorld = str;
+                GameManagerScript.worldCompletionHashtable[world] != completion) {
+                GameManagerScript.celebrateWorld = world;
                 Debug.Log("Star Earned : " + GameManagerScript.celebrateWorld);
             }
 
             if (GameManagerScript.gameInitialized &&
-                GameManagerScript.worldCompletionCountHashtable[str] <
-                GameManagerScript.worldProgressCountHashtable[str] &&
-                GameManagerScript.worldProgressCountHashtable[str] <= num3) {
-                GameManagerScript.celebrateWorld = GameManagerScript.getNextWorldForWorld(str);
+                GameManagerScript.worldCompletionCountHashtable[world] <
+                GameManagerScript.worldProgressCountHashtable[world] &&
+                GameManagerScript.worldProgressCountHashtable[world] <= levelsDone) {
+                GameManagerScript.celebrateWorld = GameManagerScript.getNextWorldForWorld(world);
                 Debug.Log("World unlocked : " + GameManagerScript.celebrateWorld);
             }
 
-            GameManagerScript.worldCompletionCountHashtable[str] = num3;
-            GameManagerScript.worldCompletionHashtable[str] = num2;
+            GameManagerScript.worldCompletionCountHashtable[world] = levelsDone;
+            GameManagerScript.worldCompletionHashtable[world] = completion;
         }
     }
 
