@@ -22,10 +22,10 @@ public class GameMusicScript : MonoBehaviour
         this.level = this.volumeLevelTo = this.volumeLevelFrom = 1f;
         this.musicslider = PlayerPrefs.GetFloat("musicslider", 1f);
         this.GetComponent<AudioSource>().mute = false;
-        this.__set();
+        this.applyVolume();
     }
 
-    public virtual void __set() {
+    public virtual void applyVolume() {
         this.GetComponent<AudioSource>().volume =
             Mathf.Clamp01(this.gain * this.level * this.musicslider);
     }
@@ -37,7 +37,7 @@ public class GameMusicScript : MonoBehaviour
         this.level = Mathf.Lerp(this.volumeLevelTo, this.volumeLevelFrom, this.timer / this.panLength);
         if (this.timer < 0f)
             this.level = this.volumeLevelTo;
-        this.__set();
+        this.applyVolume();
     }
 
     public virtual void panVolume(float l, float t) {
@@ -56,14 +56,14 @@ public class GameMusicScript : MonoBehaviour
         this.timer = -1f;
         this.volumeLevelFrom = this.level;
         this.volumeLevelTo = this.level;
-        this.__set();
+        this.applyVolume();
     }
 
     public virtual void attemptChangeTrack(string world) {
         int index = world != "menu"
             ? GameManagerScript.getWorldIndexFromWorld(world) + 1
             : 0;
-        if (this.number == index || index < 0 || index >= this.musicFiles.Length || !(this.musicFiles[index] != null))
+        if (this.number == index || index < 0 || index >= this.musicFiles.Length || this.musicFiles[index] == null)
             return;
         this.number = index;
         this.GetComponent<AudioSource>().clip = this.musicFiles[this.number];
@@ -75,7 +75,7 @@ public class GameMusicScript : MonoBehaviour
 
     public virtual void setSlider(float amount) {
         this.musicslider = Mathf.Clamp01(amount);
-        this.__set();
+        this.applyVolume();
         PlayerPrefs.SetFloat("musicslider", this.musicslider);
     }
 }

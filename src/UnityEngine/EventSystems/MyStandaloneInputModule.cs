@@ -342,7 +342,7 @@ namespace UnityEngine.EventSystems
             return f;
         }
 
-        public static KeyCode __getLeftKey()
+        public static KeyCode GetLeftKeyCode()
         {
             KeyCode k;
 
@@ -359,7 +359,7 @@ namespace UnityEngine.EventSystems
             return k;
         }
 
-        public static KeyCode __getRightKey()
+        public static KeyCode GetRightKeyCode()
         {
             KeyCode k;
 
@@ -376,7 +376,7 @@ namespace UnityEngine.EventSystems
             return k;
         }
 
-        public static KeyCode __getUpKey()
+        public static KeyCode GetUpKeyCode()
         {
             KeyCode k;
 
@@ -393,7 +393,7 @@ namespace UnityEngine.EventSystems
             return k;
         }
 
-        public static KeyCode __getDownKey()
+        public static KeyCode GetDownKeyCode()
         {
             KeyCode k;
 
@@ -413,7 +413,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKeyUp(__getUpKey())
+                return (Input.GetKeyUp(GetUpKeyCode())
                             || Input.GetKeyUp(KeyCode.UpArrow));    
             }
             
@@ -424,7 +424,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKeyUp(__getLeftKey())
+                return (Input.GetKeyUp(GetLeftKeyCode())
                             || Input.GetKeyUp(KeyCode.LeftArrow));
             }
             return false;
@@ -434,7 +434,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKey(__getUpKey())
+                return (Input.GetKey(GetUpKeyCode())
                             || Input.GetKey(KeyCode.UpArrow));
             }
             return false;
@@ -444,7 +444,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKey(__getLeftKey())
+                return (Input.GetKey(GetLeftKeyCode())
                             || Input.GetKey(KeyCode.LeftArrow));
             }
             return false;
@@ -454,7 +454,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKeyUp(__getRightKey())
+                return (Input.GetKeyUp(GetRightKeyCode())
                             || Input.GetKeyUp(KeyCode.RightArrow));
             }
             return false;
@@ -464,7 +464,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKeyUp(__getDownKey())
+                return (Input.GetKeyUp(GetDownKeyCode())
                             || Input.GetKeyUp(KeyCode.DownArrow));
             }
             return false;
@@ -474,7 +474,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKey(__getRightKey())
+                return (Input.GetKey(GetRightKeyCode())
                             || Input.GetKey(KeyCode.RightArrow));
             }
             return false;
@@ -484,7 +484,7 @@ namespace UnityEngine.EventSystems
         {
             if (GameInputActive())
             {
-                return (Input.GetKey(__getDownKey())
+                return (Input.GetKey(GetDownKeyCode())
                             || Input.GetKey(KeyCode.DownArrow));
             }
             return false;
@@ -526,7 +526,7 @@ namespace UnityEngine.EventSystems
                 switch (workingPlatform)
                 {
                     case WorkingPlatform.PC:
-                        b = Input.GetKeyUp(keyMap["Back"]) || Input.GetKeyUp(KeyCode.Escape); ;
+                        b = Input.GetKeyUp(keyMap["Back"]) || Input.GetKeyUp(KeyCode.Escape);
                         if (x360ControllerOnPC)
                         {
                             b = b || Input.GetKeyUp(KeyCode.JoystickButton1);
@@ -556,7 +556,7 @@ namespace UnityEngine.EventSystems
                 switch (workingPlatform)
                 {
                     case WorkingPlatform.PC:
-                        b = Input.GetKeyDown(keyMap["Back"]) || Input.GetKeyDown(KeyCode.Escape); ;
+                        b = Input.GetKeyDown(keyMap["Back"]) || Input.GetKeyDown(KeyCode.Escape);
                         if (x360ControllerOnPC)
                         {
                             b = b || Input.GetKeyDown(KeyCode.JoystickButton1);
