@@ -142,7 +142,6 @@ public class DudeTurretScript : MonoBehaviour
                     if ((Time.time - lastShot > interval * intervalMultiplier)) {
                         if (proximityDistance < hit.distance) {
                             lastShot = Time.time;
-                            Bullet newObj = null;
                             // The random offset is added in world x and y to the unit forward
                             // vector. For example, a deviation of 0.1 tilts the direction by up to
                             // 0.1 before normalizing.
@@ -151,7 +150,7 @@ public class DudeTurretScript : MonoBehaviour
                             vel = vel.normalized * 30 * speedMultiplier;
                             // Spawns 1.1 plus 0.282 per unit of bulletScale along forward, so
                             // bigger bullets start farther out.
-                            newObj = LevelManagerScript.spawnBullet(transform.position + transform.forward * (1.1f + bulletScale * 0.282f), transform.rotation);
+                            Bullet newObj = LevelManagerScript.spawnBullet(transform.position + transform.forward * (1.1f + bulletScale * 0.282f), transform.rotation);
                             newObj.GetComponent<Renderer>().material.color = new Color(0.53f, 0, 0.54f, 1f);
                             newObj.homing = homing;
                             if (homing) {
@@ -197,7 +196,7 @@ public class DudeTurretScript : MonoBehaviour
             swallowDir = Vector3.Normalize(Vector3.Cross(up, deathForward)) * 5;
             // With int arguments, Random.Range excludes the upper bound, so the index runs from 0
             // to Length-1.
-            GetComponent<AudioSource>().clip = hurtSounds[(int)Mathf.Floor((float)UnityEngine.Random.Range(0, hurtSounds.Length))];
+            GetComponent<AudioSource>().clip = hurtSounds[UnityEngine.Random.Range(0, hurtSounds.Length)];
             GetComponent<AudioSource>().pitch = 1.2f;
             if (!GameManagerScript.classAudio.mute) {
                 GetComponent<AudioSource>().Play();

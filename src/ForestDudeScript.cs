@@ -101,7 +101,7 @@ public class ForestDudeScript : MonoBehaviour
         swallowDir = Vector3.Normalize(Vector3.Cross(up, deathForward)) * 5;
         // With int arguments, Random.Range excludes the upper bound, so the index runs from 0 to
         // Length-1.
-        GetComponent<AudioSource>().clip = hurtSounds[(int)Mathf.Floor((float)UnityEngine.Random.Range(0, hurtSounds.Length))];
+        GetComponent<AudioSource>().clip = hurtSounds[UnityEngine.Random.Range(0, hurtSounds.Length)];
         GetComponent<AudioSource>().Play();
         LevelManagerScript.defeatAt(transform.position + Vector3.up);
     }

@@ -50,13 +50,13 @@ public class GoodDudeScript : MonoBehaviour
     }
 
     public virtual void OnCollisionEnter(Collision collision) {
-        if (!(collision.collider.tag == "bullet") || this.state != 1)
+        if (collision.collider.tag != "bullet" || this.state != 1)
             return;
         this.state = 0;
         this.deathForward = this.transform.forward;
-        Vector3 from = collision.collider.transform.position - this.transform.position;
-        Vector3 vector3 = Vector3.Cross(this.deathForward, from);
-        this.swallowDir = Vector3.Normalize(Vector3.Cross(vector3, this.deathForward)) * 5f;
+        Vector3 toCollider = collision.collider.transform.position - this.transform.position;
+        Vector3 up = Vector3.Cross(this.deathForward, toCollider);
+        this.swallowDir = Vector3.Normalize(Vector3.Cross(up, this.deathForward)) * 5f;
         this.GetComponent<AudioSource>().clip = this.hurtSound;
         if (GameManagerScript.classAudio.mute)
             return;

@@ -51,7 +51,6 @@ public class MainMenuScript : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Start () {
 		
-		var temp = true;
 		Cursor.visible = false;
 
 		menusHashtable = new Dictionary<string, MenuScript>();
@@ -93,7 +92,7 @@ public class MainMenuScript : MonoBehaviour {
 		OptionsMenu.activate();
 		OptionsMenu.gameObject.SetActive(false);
 		
-		if (GameManagerScript.celebrateWorld != string.Empty || GameManagerScript.toWorldMenu == temp) {
+		if (GameManagerScript.celebrateWorld != string.Empty || GameManagerScript.toWorldMenu) {
 			GameManagerScript.toWorldMenu = false;
 			if (GameManagerScript.celebrateWorld != string.Empty)
 				switchToMenu("world", GameManagerScript.getWorldIndexFromWorld(GameManagerScript.celebrateWorld));
@@ -376,7 +375,7 @@ public class MainMenuScript : MonoBehaviour {
 		
 		
 		if (inWorldMenu) wcsScorecard.transform.position = cursorTarget + new Vector3 (0, -1, -1);
-		else ModeMonitor.transform.position = modeTextCursor + new Vector3 (07, 8, 30);
+		else ModeMonitor.transform.position = modeTextCursor + new Vector3 (7, 8, 30);
 
 		transform.position = cursor + new Vector3 (-5, 3, -10 - cameraPull*5);
 		transform.LookAt(cursor + mousePush);

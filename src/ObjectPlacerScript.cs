@@ -25,27 +25,24 @@ public class ObjectPlacerScript : MonoBehaviour
         {
             ObjectPlacerScript.GrassManager = new GameObject("GrassManager");
         }
-        Vector3 localScale = this.transform.localScale;
-        Vector3 vector3 = localScale / 2f;
-        Vector3 minVector3 = -vector3;
+        Vector3 halfSize = this.transform.localScale / 2f;
+        Vector3 gridPoint = -halfSize;
         int attempts = 0;
         while (attempts < 1000)
         {
             attempts++;
-            Ray ray;
-            ray = new Ray();
+            Ray ray = new Ray();
             ray.origin = this.transform.position;
             Vector3 offset = Random.insideUnitSphere;
             offset = new Vector3(this.positionJitter.x * offset.x, this.positionJitter.y * offset.y, this.positionJitter.z * offset.z);
-            offset.x += minVector3.x;
-            offset.z += minVector3.z;
-            if (!(offset.z <= -vector3.z) && (!(offset.z >= vector3.z) && (!(offset.x <= -vector3.x) && !(offset.x >= vector3.x))))
+            offset.x += gridPoint.x;
+            offset.z += gridPoint.z;
+            if (!(offset.z <= -halfSize.z) && (!(offset.z >= halfSize.z) && (!(offset.x <= -halfSize.x) && !(offset.x >= halfSize.x))))
             {
                 ray.origin += this.transform.right * offset.x;
                 ray.origin += this.transform.forward * offset.z;
                 ray.direction = -this.transform.up;
-                RaycastHit hit;
-                hit = new RaycastHit();
+                RaycastHit hit = new RaycastHit();
                 int layerMask = 1 << 11;
                 bool didHit = Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask);
                 if (!this.drop)
@@ -62,13 +59,13 @@ public class ObjectPlacerScript : MonoBehaviour
                     placed.transform.localScale += new Vector3(this.scaleJitter.x * offset.x, this.scaleJitter.y * offset.y, this.scaleJitter.z * offset.z);
                 }
             }
-            minVector3.x += this.spacing;
-            if (!(minVector3.x <= vector3.x))
+            gridPoint.x += this.spacing;
+            if (!(gridPoint.x <= halfSize.x))
             {
-                minVector3.x = -vector3.x;
-                minVector3.z += this.spacing;
+                gridPoint.x = -halfSize.x;
+                gridPoint.z += this.spacing;
             }
-            if (!(minVector3.z <= vector3.z))
+            if (!(gridPoint.z <= halfSize.z))
             {
                 break;
             }

@@ -37,15 +37,13 @@ public class OneShotScript : MonoBehaviour
     }
     public virtual void Update()
     {
-        bool expected = true;
         if (LevelManagerScript.gameState != GameState.gsPlaying)
         {
             return;
         }
-        if ((this.triggered == expected) && !this.fired)
+        if (this.triggered && !this.fired)
         {
-            RaycastHit hit;
-            hit = new RaycastHit();
+            RaycastHit hit = new RaycastHit();
             Vector3 toHead = OneShotScript.playerHead.position - this.transform.position;
             int ignoreMask = (1 << 9) | (1 << 10);
             bool didHit = Physics.Raycast(this.transform.position, toHead, out hit, Mathf.Infinity, ~ignoreMask);
@@ -55,10 +53,9 @@ public class OneShotScript : MonoBehaviour
                 if (!(this.timer <= this.timeout))
                 {
                     this.fired = true;
-                    Bullet bullet = null;
                     Vector3 velocity = this.transform.forward;
                     velocity = velocity.normalized * 30 * this.speedMultiplier;
-                    bullet = LevelManagerScript.spawnBullet(this.transform.position, this.transform.rotation);
+                    Bullet bullet = LevelManagerScript.spawnBullet(this.transform.position, this.transform.rotation);
                     bullet.GetComponent<Renderer>().material.color = new UnityEngine.Color(0.53f, 0f, 0.54f, 1f);
                     bullet.homing = true;
                     bullet.aimable.reset();

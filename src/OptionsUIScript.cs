@@ -50,25 +50,24 @@ public class OptionsUIScript : MonoBehaviour
         this.creditsMenu.SetActive(false);
         this.rebindMenu.SetActive(false);
         GameObject target = this.optionsMenu.gameObject;
-        string menuName = name;
-        if (menuName == "main")
+        if (name == "main")
         {
             MyStandaloneInputModule.ExitRebindMode();
             this.gameObject.SetActive(false);
         }
-        else if (menuName == "credits")
+        else if (name == "credits")
             target = this.creditsMenu;
-        else if (menuName == "controls")
+        else if (name == "controls")
             target = this.controlsMenu;
-        else if (menuName == "video")
+        else if (name == "video")
             target = this.videoMenu;
-        else if (menuName == "game")
+        else if (name == "game")
             target = this.gameMenu;
         else
-        if (menuName == "options")
+        if (name == "options")
             target = this.optionsMenu;
         else
-        if (menuName == "rebind")
+        if (name == "rebind")
         {
             target = this.rebindMenu;
             this.rebindMessageText.text = "select key\nto rebind";
@@ -79,7 +78,7 @@ public class OptionsUIScript : MonoBehaviour
         while (children.MoveNext())
         {
             child = (Transform) children.Current;
-            if ((UnityEngine.Object) child.GetComponent("Button") != null)
+            if (child.GetComponent("Button") != null)
             {
                 EventSystem.current.SetSelectedGameObject(child.gameObject);
                 break;
@@ -90,7 +89,7 @@ public class OptionsUIScript : MonoBehaviour
     {
         if (this.exitText.text == "really exit?")
         {
-            UnityEngine.Debug.Log((object) "LP Exit 0");
+            UnityEngine.Debug.Log("LP Exit 0");
             UnityEngine.Application.Quit();
         }
         else
@@ -104,12 +103,12 @@ public class OptionsUIScript : MonoBehaviour
         this.switchToMenu(string.Empty);
         float colorIndex = Mathf.Floor(Time.time) % 3;
         if (colorIndex == 1)
-            this.bgimage.color = new Color((float) 0.99607843, (float) 0.5137255, (float) 0.5764706, (float) 0.9607843);
+            this.bgimage.color = new Color(0.99607843f, 0.5137255f, 0.5764706f, 0.9607843f);
         else
         if (colorIndex == 2)
-            this.bgimage.color = new Color((float) 0.20392157, (float) 0.6117647, (float) 0.7529412, (float) 0.9607843);
+            this.bgimage.color = new Color(0.20392157f, 0.6117647f, 0.7529412f, 0.9607843f);
         else
-            this.bgimage.color = new Color((float) 0.7607843, (float) 0.3019608, (float) 0.34509805, (float) 0.9607843);
+            this.bgimage.color = new Color(0.7607843f, 0.3019608f, 0.34509805f, 0.9607843f);
         this.senseiSlider.value = GameManagerScript.getMouseSensitivity() / 5;
         this.musicSlider.value = GameManagerScript.gameMusic.getSlider();
         if (!Screen.fullScreen)
@@ -148,7 +147,7 @@ public class OptionsUIScript : MonoBehaviour
         this.framelimitText.text = Application.targetFrameRate == -1 ? "no frame limit" : "frame limit " + Application.targetFrameRate;
         this.senseiText.text = "sensitivity " + Mathf.Floor(GameManagerScript.getMouseSensitivity());
         this.invertText.text = GameManagerScript.getMousePotential() == 1 ? "look normal" : "look inverted";
-        this.musicText.text = GameManagerScript.gameMusic.getSlider() <= (float) 0.1 ? "music off" : "music " + Mathf.Floor(GameManagerScript.gameMusic.getSlider() * 100) + "%";
+        this.musicText.text = GameManagerScript.gameMusic.getSlider() <= 0.1f ? "music off" : "music " + Mathf.Floor(GameManagerScript.gameMusic.getSlider() * 100) + "%";
         this.sfxText.text = "sound effects " + (GameManagerScript.classAudio.mute ? "off" : "on");
         this.timerDisplayText.text = "timer " + (PlayerPrefs.GetInt("timerdisplay", 0) == 1 ? "on" : "off");
         this.readyPauseText.text = "ready pause " + (PlayerPrefs.GetInt("readypause", 1) == 1 ? "on" : "off");
@@ -192,16 +191,15 @@ public class OptionsUIScript : MonoBehaviour
     }
     public virtual void toggleMute()
     {
-        if (!(GameManagerScript.gameMusic.getSlider() <= (float) 0.1))
+        if (!(GameManagerScript.gameMusic.getSlider() <= 0.1f))
             this.musicSlider.value = 0;
         else
-            this.musicSlider.value = (float) 0.5;
+            this.musicSlider.value = 0.5f;
         this.refresh();
     }
     public virtual void toggleWindowedMode()
     {
-        bool expected = true;
-        if (Screen.fullScreen == expected)
+        if (Screen.fullScreen)
             this.windowedText.text = "fullscreen";
         else
             this.windowedText.text = "windowed";

@@ -46,7 +46,7 @@ public class PortalScript : MonoBehaviour
                 this.linkPortal.heated = collider;
                 collider.transform.position = this.linkPortal.transform.position;
                 if (collider.tag != "Player")
-                    this.GetComponent<AudioSource>().clip = this.chewSounds[(int) Mathf.Floor(Random.Range(0, this.chewSounds.Length))];
+                    this.GetComponent<AudioSource>().clip = this.chewSounds[Random.Range(0, this.chewSounds.Length)];
                 else
                 {
                     this.GetComponent<AudioSource>().clip = this.playerTPSound;

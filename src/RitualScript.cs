@@ -22,20 +22,12 @@ public class RitualScript : MonoBehaviour
     {
         this.timeLeft = 29.9f;
         this.inside = false;
-        GameObject revealable = null;
-        int i = 0;
-        int count = this.revalables.Length;
-        while (i < count)
-        {
-            revealable = this.revalables[i];
+        foreach (GameObject revealable in this.revalables)
             revealable.SetActive(false);
-            i++;
-        }
     }
     public virtual void Update()
     {
-        GameObject revealable = null;
-        if (this.inside && !(this.timeLeft <= 0) && !(Mathf.Acos(Vector3.Dot(Camera.main.transform.forward, this.direction)) >= (float) 0.37))
+        if (this.inside && !(this.timeLeft <= 0) && !(Mathf.Acos(Vector3.Dot(Camera.main.transform.forward, this.direction)) >= 0.37f))
         {
             this.lastTime = Mathf.Floor(this.timeLeft / 2);
             this.timeLeft -= Time.deltaTime;
@@ -43,17 +35,11 @@ public class RitualScript : MonoBehaviour
                 LevelManagerScript.gun.purge();
             if (!(this.timeLeft >= 0))
             {
-                GameManagerScript.gameMusic.panVolume((float) 0, (float) 3);
+                GameManagerScript.gameMusic.panVolume(0, 3);
                 if (!GameManagerScript.classAudio.mute)
                     this.GetComponent<AudioSource>().Play();
-                int i = 0;
-                int count = this.revalables.Length;
-                while (i < count)
-                {
-                    revealable = this.revalables[i];
+                foreach (GameObject revealable in this.revalables)
                     revealable.SetActive(true);
-                    i++;
-                }
                 LevelManagerScript.whiteness.animate();
                 GameManagerScript.updateSecretsUnlocked("RITUAL");
             }

@@ -38,7 +38,7 @@ public class ScorecardScript : MonoBehaviour
         if ((data & 4) == 4)
             this.CheckSpecial.SetActive(true);
         if (time < 99999)
-            this.Timer.text = string.Empty + ((float) (time / 100f)).ToString("0.00") + "s";
+            this.Timer.text = string.Empty + (time / 100f).ToString("0.00") + "s";
         else
             this.Timer.text = "- / -";
         if (!this.worldRecordLoaded)
@@ -52,12 +52,11 @@ public class ScorecardScript : MonoBehaviour
         {
             return;
         }
-        int worldRecord = -1;
-        worldRecord = GameManagerScript.getLBWorldRecord();
+        int worldRecord = GameManagerScript.getLBWorldRecord();
         if (worldRecord > -1)
         {
             this.worldRecordLoaded = true;
-            this.WR.text = "WR\n" + ((float) (worldRecord / 100f)).ToString("0.00") + "s";
+            this.WR.text = "WR\n" + (worldRecord / 100f).ToString("0.00") + "s";
         }
         else
             this.WR.text = "WR\n- / -";
@@ -74,8 +73,8 @@ public class ScorecardScript : MonoBehaviour
         this.CheckHard.SetActive(false);
         this.CheckSpecial.SetActive(false);
         this.Timer.text = text;
-        UnityEngine.Debug.Log((object) ("order" + this.CheckNormal.activeSelf + " , " + this.CheckHard.activeSelf + " , " + this.CheckSpecial.activeSelf));
-        UnityEngine.Debug.Log((object) ("order" + this.CheckNormal.activeInHierarchy + " , " + this.CheckHard.activeInHierarchy + " , " + this.CheckSpecial.activeInHierarchy));
+        UnityEngine.Debug.Log("order" + this.CheckNormal.activeSelf + " , " + this.CheckHard.activeSelf + " , " + this.CheckSpecial.activeSelf);
+        UnityEngine.Debug.Log("order" + this.CheckNormal.activeInHierarchy + " , " + this.CheckHard.activeInHierarchy + " , " + this.CheckSpecial.activeInHierarchy);
     }
     public virtual void Awake()
     {

@@ -226,14 +226,12 @@ public class SteamManager : MonoBehaviour
 			return;
 		}
         secretsUnlocked.Clear();
-        int length = 1024 * 5;
-        byte[] recieveBuffer = new byte[length];
 
         if (!System.IO.File.Exists(Application.persistentDataPath + System.IO.Path.DirectorySeparatorChar + saveFileName)) {
             return;
         }
 
-        recieveBuffer = System.IO.File.ReadAllBytes(Application.persistentDataPath + System.IO.Path.DirectorySeparatorChar + saveFileName);
+        byte[] recieveBuffer = System.IO.File.ReadAllBytes(Application.persistentDataPath + System.IO.Path.DirectorySeparatorChar + saveFileName);
         Debug.Log("Loading bytes from Local Storage : " + recieveBuffer.Length);
 
         using (System.IO.MemoryStream m = new System.IO.MemoryStream(recieveBuffer)) {
