@@ -1,4 +1,4 @@
-// Jobs 10, 11, 15 and 16: playing a level, failing and retrying, the level's effects, progress kept over a restart.
+// Playing a level, failing and retrying, the level's effects, progress kept over a restart.
 // The level layout is the comment on the example's level builder; the player starts at (0, 0.5, 0) facing +z.
 using System.Globalization;
 using UnityEngine;

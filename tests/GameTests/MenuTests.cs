@@ -1,4 +1,4 @@
-// Jobs 1 to 9 and 17: the start, the world menu, the options, as a player types them.
+// The start, the world menu, the options, as a player types them.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

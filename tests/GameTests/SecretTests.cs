@@ -1,4 +1,4 @@
-// Job 14: the ritual secret, found in a level, shown as a star in the menu, kept in the save.
+// The ritual secret, found in a level, shown as a star in the menu, kept in the save.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 12 and 13: shooting, and what the level's enemies, acid and portals do. Key lines move the player one unit per
+// Shooting, and what the level's enemies, acid and portals do. Key lines move the player one unit per
 // ten frames (the last one lands with the next line); shots follow an idle line so the walk does not bend them.
 using UnityEngine;
 using Xunit;
